@@ -1,0 +1,29 @@
+using System;
+using System.Runtime.CompilerServices;
+using OpenSSL.Crypto;
+
+namespace Obtanix.Sat.Crypto
+{
+    /// <summary>
+    /// Seals data for several public keys at once, so each key holder can open the same envelope
+    /// with their own private key.
+    /// </summary>
+    public static class Encryption
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        [CLSCompliant(false)]
+        public static Envelope EncryptWithKeys(CryptoKey[] keys, byte[] input)
+        {
+            Cipher encryptionType = Cipher.AES_256_CBC;
+            // A new context per call keeps concurrent calls from sharing cipher state.
+            CipherContext cc = new CipherContext(encryptionType);
+            return Seal(cc, keys, input);
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        internal static Envelope Seal(object context, object keys, object input)
+        {
+            return ((CipherContext)context).Seal((CryptoKey[])keys, (byte[])input);
+        }
+    }
+}
