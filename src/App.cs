@@ -155,7 +155,7 @@ namespace Obtanix.Sat
             OpenConfiguration();
 
             if (Settings.Default.ShowGStarted)
-                MainWindow.ShowGettingStarted(true);
+                mainWindow.ShowGettingStarted(true);
 
             // Opening the configuration earlier sets ProjectFile, so the File.Exists check here
             // would otherwise dereference a null reference.

@@ -4,6 +4,11 @@ namespace Obtanix.Sat.Dialogs
 {
     public sealed partial class ErrorDialog : BaseWindow
     {
+        public ErrorDialog()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Wired to OkBtn; Enter triggers it too, because IsDefault is set.
         /// </summary>

@@ -4,6 +4,11 @@ namespace Obtanix.Sat.Dialogs
 {
     public sealed partial class PrelimDialog : BaseWindow
     {
+        public PrelimDialog()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Wired to OkBtn, which is IsDefault, so Enter also closes this dialog.
         /// </summary>

@@ -12,6 +12,10 @@ namespace Obtanix.Sat.Dialogs {
         private const int GWL_STYLE = -16;
         private const int WS_SYSMENU = 0x00080000;
         //---------------------------------------------------------------------
+        public WorkingDialog() {
+            InitializeComponent();
+        }
+        //---------------------------------------------------------------------
         private void OkBtn_Click(object sender,RoutedEventArgs e) {
             Close();
         }
