@@ -16,8 +16,10 @@ namespace Obtanix.Sat.Crypto
         {
             Cipher encryptionType = Cipher.AES_256_CBC;
             // A new context per call keeps concurrent calls from sharing cipher state.
-            CipherContext cc = new CipherContext(encryptionType);
-            return Seal(cc, keys, input);
+            using (CipherContext cc = new CipherContext(encryptionType))
+            {
+                return Seal(cc, keys, input);
+            }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -1,4 +1,5 @@
 // Stands in for OpenSSL.NET's OpenSSL.Crypto: only the members Obtanix.Sat calls, on BouncyCastle.
+using System;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Crypto.Encodings;
 using Org.BouncyCastle.Crypto.Engines;
@@ -50,7 +51,7 @@ namespace OpenSSL.Crypto
         public byte[] Data { get; internal set; }
     }
 
-    public class CipherContext
+    public class CipherContext : IDisposable
     {
         private readonly Cipher cipher;
 
@@ -81,6 +82,13 @@ namespace OpenSSL.Crypto
             }
 
             return new Envelope { IV = iv, Keys = sealedKeys, Data = symmetric.DoFinal(input) };
+        }
+
+        /// <summary>
+        /// Nothing unmanaged is held, so disposing frees nothing.
+        /// </summary>
+        public void Dispose()
+        {
         }
     }
 }
