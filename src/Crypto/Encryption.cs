@@ -14,18 +14,17 @@ namespace Obtanix.Sat.Crypto
         [CLSCompliant(false)]
         public static Envelope EncryptWithKeys(CryptoKey[] keys, byte[] input)
         {
-            Cipher encryptionType = Cipher.AES_256_CBC;
             // A new context per call keeps concurrent calls from sharing cipher state.
-            using (CipherContext cc = new CipherContext(encryptionType))
+            using (CipherContext cc = new CipherContext(Cipher.AES_256_CBC))
             {
                 return Seal(cc, keys, input);
             }
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static Envelope Seal(object context, object keys, object input)
+        internal static Envelope Seal(CipherContext context, CryptoKey[] keys, byte[] input)
         {
-            return ((CipherContext)context).Seal((CryptoKey[])keys, (byte[])input);
+            return context.Seal(keys, input);
         }
     }
 }
