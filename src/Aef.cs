@@ -42,7 +42,7 @@ namespace Obtanix.Sat
 		
         private string fPublicKeyStr;
 		private FileInfo _Source;
-		private string fFileName2;
+		private string fFileName;
 		private string fValid;
 
 		[XmlElement("type")]
@@ -218,12 +218,12 @@ namespace Obtanix.Sat
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
-                return fFileName2;
+                return fFileName;
 			}
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-                fFileName2 = value;
+                fFileName = value;
 			}
 		}
 
@@ -288,7 +288,7 @@ namespace Obtanix.Sat
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public bool IsValid()
 		{
-			bool _IsValid;
+			bool isValid;
 			// The root certificate is read from embedded resources on every call. Only its public
 			// key is used.
 			OpenSSL.Core.BIO certbio = new OpenSSL.Core.BIO(Properties.Resources.melvavel_cacert);
@@ -297,19 +297,19 @@ namespace Obtanix.Sat
                 // Verify checks that this file's certificate was signed by the root key. This line
                 // also triggers the lazy parse of PublicKeyStr, so a malformed pubkey element
                 // fails here.
-                _IsValid = this.Certificate.Verify(rootcertkey);
+                isValid = this.Certificate.Verify(rootcertkey);
 			}
 			catch (OpenSSL.Core.OpenSslException ex) {
 				throw (new InvalidAefException(this.FileName, ex));
 			}
 			// Valid is assigned on both outcomes, so callers can read it after IsValid returns.
-			if (!_IsValid) {
+			if (!isValid) {
                 this.Valid = Obtanix.Sat.Licensor.Xor(Obtanix.Sat.Resources.Error_File_Requires_New);
 			}
 			else {
 				this.Valid = Obtanix.Sat.Licensor.Xor(Obtanix.Sat.Resources.Error_Unknown_Signature);
 			}
-			return _IsValid;
+			return isValid;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
