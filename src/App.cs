@@ -114,9 +114,9 @@ namespace Obtanix.Sat
                     Console.WriteLine("!Error in AEF decode: " + iaef.Message + "\n\t");
                     ImportError = true;
                 }
-                catch (ArgumentException iex2)
+                catch (ArgumentException aex)
                 {
-                    Console.WriteLine(iex2.Message);
+                    Console.WriteLine(aex.Message);
                     ImportError = true;
                 }
                 catch (FileNotFoundException fnf)
